@@ -1,3 +1,4 @@
+using CustomControls.Handling.MeasurementHandling.CountingHandling;
 using CustomControls.Handling.MeasurementHandling.ManualMeasurementHandling.Abstract;
 using System;
 using System.Collections.Generic;
@@ -52,7 +53,7 @@ namespace ViewPoint
 									(from species in submit.Element("Species").Elements()
 									select Tuple.Create(species.Attributes().ToArray()[0].Value, StringToPointsConverter(species.Elements().First().Value))).ToArray()
 								   );
-			return annotations1.Concat(annotations2).Concat(annotations3).Concat(annotations4).Concat(annotations5).Concat(annotations6).ToList();
+			return annotations1.Concat<AAnnotationSubmit>(annotations2).Concat(annotations3).Concat(annotations4).Concat(annotations5).Concat(annotations6).ToList();
 		}
 
 
