@@ -188,9 +188,9 @@ namespace CustomControls.Handling.MeasurementHandling.New
                 default:
                     if (annotation is CountingSubmit counting)
                         points.AddRange(counting.Species.SelectMany(species => species.Positions).Select(point => new Point(point.X, point.Y)));
-                    // A line of no length with round caps is a dot.
+                    // A circle of one slide pixel with a thick stroke is a dot of one size on screen.
                     foreach (var point in points)
-                        Add(viewport, new Polyline { Points = { point, point }, StrokeStartLineCap = PenLineCap.Round, StrokeEndLineCap = PenLineCap.Round }, "MarkerSize");
+                        Add(viewport, new Path { Data = new EllipseGeometry(point, 0.5, 0.5), Fill = Brushes.Yellow }, "MarkerSize");
                     break;
             }
             if (_showDescriptions && !string.IsNullOrEmpty(annotation.Description))
