@@ -116,7 +116,8 @@ namespace ViewPoint
             _Logger.Info("NUM APP ARGS: " + paths.Count);
             foreach (var path in paths)
                 _Logger.Info("APP ARG: " + path);
-            return (paths.Count > 0) ? new Uri(paths.First()).LocalPath : null;
+            // A relative path is no URI, so it is taken from the working directory.
+            return (paths.Count > 0) ? (Uri.TryCreate(paths.First(), UriKind.Absolute, out var uri) ? uri.LocalPath : System.IO.Path.GetFullPath(paths.First())) : null;
         }
 
         /// <summary>

@@ -82,9 +82,11 @@ namespace ViewPoint
 				if (image != null)
 				{
 					//this is to handle extender to ensure that all already set fields
-					//and new fields are correct
-					m_parentExtender =
-						Tiff.SetTagExtender(TagExtender);
+					//and new fields are correct; on a later call the previous extender is
+					//TagExtender itself, which must not become its own parent
+					Tiff.TiffExtendProc previousExtender = Tiff.SetTagExtender(TagExtender);
+					if (previousExtender != (Tiff.TiffExtendProc)TagExtender)
+						m_parentExtender = previousExtender;
 					save = true;
 				}
 			}
