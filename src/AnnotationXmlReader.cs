@@ -15,37 +15,37 @@ namespace ViewPoint
 		{
 			var xRoot = XElement.Parse(xmlString);
 
-			var annotations1 = from submit in xRoot.Element("Markers").Elements()
+			var markers = from submit in xRoot.Element("Markers").Elements()
 							   select new AnnotationSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
 								   StringToPointsConverter(submit.Elements().First().Value)
 							   );
-			var annotations2 = from submit in xRoot.Element("Lines").Elements()
+			var lines = from submit in xRoot.Element("Lines").Elements()
 							   select new LineSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
 								   StringToPointsConverter(submit.Elements().First().Value)
 							   );
-			var annotations3 = from submit in xRoot.Element("Circles").Elements()
+			var circles = from submit in xRoot.Element("Circles").Elements()
 							   select new CircleSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
 								   StringToPointsConverter(submit.Elements().First().Value)
 							   );
-			var annotations4 = from submit in xRoot.Element("Polygons").Elements()
+			var polygons = from submit in xRoot.Element("Polygons").Elements()
 							   select new PolygonSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
 								   StringToPointsConverter(submit.Elements().First().Value)
 							   );
-			var annotations5 = from submit in xRoot.Element("Polylines").Elements()
+			var polylines = from submit in xRoot.Element("Polylines").Elements()
 							   select new PolylineSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
 								   StringToPointsConverter(submit.Elements().First().Value)
 							   );
-			var annotations6 = from submit in xRoot.Element("Countings").Elements()
+			var countings = from submit in xRoot.Element("Countings").Elements()
 							   select new CountingSubmit(
 								   Convert.ToBoolean(submit.Attributes().ToArray()[1].Value),
 								   submit.Attributes().ToArray()[0].Value,
@@ -53,7 +53,7 @@ namespace ViewPoint
 									(from species in submit.Element("Species").Elements()
 									select Tuple.Create(species.Attributes().ToArray()[0].Value, StringToPointsConverter(species.Elements().First().Value))).ToArray()
 								   );
-			return annotations1.Concat<AAnnotationSubmit>(annotations2).Concat(annotations3).Concat(annotations4).Concat(annotations5).Concat(annotations6).ToList();
+			return markers.Concat<AAnnotationSubmit>(lines).Concat(circles).Concat(polygons).Concat(polylines).Concat(countings).ToList();
 		}
 
 
