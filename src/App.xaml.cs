@@ -55,7 +55,7 @@ namespace ViewPoint
 
             // PreviewStylusDown tunnels down from the window, so every stylus or touch press
             // anywhere in the window is counted, even when a child control handles it.
-            mainWindow.PreviewStylusDown += new System.Windows.Input.StylusDownEventHandler(window_StylusDown);
+            mainWindow.PreviewStylusDown += window_StylusDown;
 
             ApplicationExtension.ApplicationEx.Current.AnalyticsClient.TrackEvent("App started");
             var hasTouch = this.HasTouchInput();
@@ -106,8 +106,7 @@ namespace ViewPoint
             // A set drops duplicates, so a file given both on the command line and as activation
             // data is counted once.
             var paths = new HashSet<string>(e.Args);
-            var dd = AppDomain.CurrentDomain.SetupInformation.ActivationArguments;
-            var args = dd;
+            var args = AppDomain.CurrentDomain.SetupInformation.ActivationArguments;
             // ActivationArguments or its ActivationData is null when the app was not launched with
             // activation data, and then only the command-line arguments are used.
             if (args != null && args.ActivationData != null)
@@ -128,9 +127,9 @@ namespace ViewPoint
         {
             // The loop returns true at the first touch digitizer. With no devices, or only stylus
             // devices, it returns false.
-            foreach (object obj in Tablet.TabletDevices)
+            foreach (TabletDevice tabletDevice in Tablet.TabletDevices)
             {
-                if ((obj as TabletDevice).Type == TabletDeviceType.Touch)
+                if (tabletDevice.Type == TabletDeviceType.Touch)
                     return true;
             }
             return false;
