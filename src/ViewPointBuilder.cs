@@ -85,21 +85,21 @@ namespace ViewPoint
                     // registered.
                     if (eventArgs.NewItems != null)
                     {
-                        foreach (VirtualMicroscopeViewport ds in eventArgs.NewItems)
+                        foreach (VirtualMicroscopeViewport viewport in eventArgs.NewItems)
                         {
                             SlideDirExportController.Register(
-                                ds,
+                                viewport,
                                 fileName,
                                 "");
 
-                            KeyboardShortcutController.Register(ds);
+                            KeyboardShortcutController.Register(viewport);
                         }
                     }
                 };
 
             var dict = new Dictionary<string, string>
                 {
-                    {"Filename", fileName.ToString()}
+                    {"Filename", fileName}
                 };
             ApplicationEx.Current.AnalyticsClient.TrackEvent("Start opening image", dict);
 
@@ -175,8 +175,8 @@ namespace ViewPoint
 
                 // Loaded after the views are already placed, so the slide is shown before the
                 // associated images arrive.
-                var buddy = await connectionController.GetAssociatedImagesAsync();
-                _controlCenter.SetAssociatedImages(buddy);
+                var associatedImages = await connectionController.GetAssociatedImagesAsync();
+                _controlCenter.SetAssociatedImages(associatedImages);
 
                 // Removing the handler first keeps it attached only once, even when several files
                 // are opened one after another.
