@@ -69,7 +69,7 @@ namespace ViewPoint
           // until the first render.
           ContentRendered += async (sender, args) =>
               {
-                  ((Application.Current.MainWindow) as MetroWindow).MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
+                  (Application.Current.MainWindow as MetroWindow).MetroDialogOptions.ColorScheme = MetroDialogColorScheme.Theme;
                   // Assumes the MahApps template contains an element named PART_OverlayBox; moving
                   // it to row 1 places dialog overlays below the first grid row.
                   Grid.SetRow((Template.FindName("PART_OverlayBox", this) as FrameworkElement), 1);
